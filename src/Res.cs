@@ -3,7 +3,7 @@ using UnityEngine.SocialPlatforms;
 using System.Collections;
 
 // Controll resources.
-public class Res : MonoBehaviour 
+public class Res : MonoBehaviour, Str_Island_Game.IInteractableEntity
 {
 	// interactive
 	public bool canUsing;
@@ -85,6 +85,53 @@ public class Res : MonoBehaviour
 				Destroy (gameObject);
 			}
 		}
+	}
+
+	public void ShowInfo()
+	{
+		GameManager.Instance.SetObjectInfoGUI (ResourceManager.Instance.GetResourceName (resType), (float)useCountToDestroy / useCountMax);
+	}
+
+	public void HideInfo()
+	{
+		GameManager.Instance.HideObjectInfoGUI ();
+	}
+
+	/// <summary>
+	/// Each swing takes one use; the last one puts the resource into the island player's inventory
+	/// and starts the respawn wait.
+	/// </summary>
+	public void Collect(PlayerController.Weapon kind)
+	{
+		if (!enabled)
+			return;
+		useCountToDestroy--;
+		if (useCountToDestroy <= 0)
+		{
+			AddToPlayerInventory (resType, Amount);
+			StartCoroutine (StartSpawnMine (300));
+		}
+	}
+
+	/// <summary>
+	/// Only the fishing pole fishes; a fish comes half the time, as in PlayerController.Fishing.
+	/// </summary>
+	public void Fishing(PlayerController.Weapon kind)
+	{
+		if (kind == PlayerController.Weapon.FISHPOLE && Random.Range (0, 2) > 0)
+		{
+			AddToPlayerInventory (ResType.FISH_09, 1);
+		}
+	}
+
+	void AddToPlayerInventory(ResType type, int count)
+	{
+		InventoryItem item = ScriptableObject.CreateInstance<InventoryItem> ();
+		item.Info.icon = ResourceManager.Instance.GetResourceIcon (type);
+		item.Info.name = ResourceManager.Instance.GetResourceName (type);
+		item.Info.description = ResourceManager.Instance.GetResourceInfo (type);
+		item.Info.count = count;
+		Singleton<ResourceManager>.Instance.Player.inventory.Add (item);
 	}
 
 	IEnumerator StartSpawnTree(float time)

@@ -41,6 +41,10 @@ public class ResourceManager : MonoBehaviour
 
 
     public ResourceItem [] resources; 
+    /// <summary>
+    /// The island part's player, set in the scene.
+    /// </summary>
+    public Str_Island_Game.PlayerController Player;
     public GameObject[] slots;
 
     [Header("REC 2 Panel")]

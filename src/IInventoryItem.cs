@@ -1,0 +1,4 @@
+public interface IInventoryItem
+{
+    void UseItem();
+}

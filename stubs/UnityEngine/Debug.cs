@@ -1,0 +1,115 @@
+// Stand-in for Unity's Debug and the engine's console: each message is printed once, and a run of
+// the same message is collapsed into one line with its count.
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        static string last;
+        static int repeats;
+
+        public static void Log(object message)
+        {
+            Write(LogType.Log, message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write(LogType.Warning, message);
+        }
+
+        public static void LogError(object message)
+        {
+            Write(LogType.Error, message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write(LogType.Exception, exception);
+        }
+
+        static void Write(LogType type, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            if (type == LogType.Exception)
+                text = message.GetType().Name + ": " + ((Exception)message).Message + "\n" + ((Exception)message).StackTrace;
+            Application.Report(text, type);
+            string line = (type == LogType.Log ? "" : type + ": ") + text;
+            Console(line);
+        }
+
+        internal static void Console(string line)
+        {
+            if (line == last)
+            {
+                repeats++;
+                return;
+            }
+            Flush();
+            last = line;
+            System.Console.WriteLine(line);
+        }
+
+        // Prints the count of the last collapsed run, if any.
+        public static void Flush()
+        {
+            if (repeats > 0)
+                System.Console.WriteLine("  (the line above repeated " + repeats + " more times)");
+            repeats = 0;
+            last = null;
+        }
+    }
+
+    public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+    public static class Application
+    {
+        public static string bundleIdentifier = "";
+        public static event LogCallback logMessageReceived;
+
+        internal static void Report(string text, LogType type)
+        {
+            if (logMessageReceived != null)
+                logMessageReceived(text, "", type);
+        }
+
+        // No browser here: the address is printed.
+        public static void OpenURL(string url)
+        {
+            Debug.Console("[OpenURL] " + url);
+        }
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly System.Collections.Generic.Dictionary<string, int> ints = new System.Collections.Generic.Dictionary<string, int>();
+
+        public static int GetInt(string key)
+        {
+            return GetInt(key, 0);
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            int v;
+            return ints.TryGetValue(key, out v) ? v : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            ints[key] = value;
+        }
+
+        public static void DeleteAll()
+        {
+            ints.Clear();
+        }
+
+        public static void Save()
+        {
+        }
+    }
+}
