@@ -189,7 +189,7 @@ public class BotController : MonoBehaviour
     public void DeleteFromList(GameObject bot)
     {
         Debug.LogWarning(bot);
-        int id = 0;
+        int id = -1;
         for (int i = 0; i < bots.Count; i++)
         {
             if (bot == bots[i])
@@ -201,8 +201,11 @@ public class BotController : MonoBehaviour
            
         DeleteBot(bot);
 
-        bots.RemoveAt(id);
-        botNum--;
+        if (id > -1)
+        {
+            bots.RemoveAt(id);
+            botNum--;
+        }
     }
 
 }

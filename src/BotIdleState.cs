@@ -53,6 +53,8 @@ public class BotIdleState : IBehaviourState
     public virtual void TakeDamage(float damage)
     {
         _bot.TakeDamage(damage);
+        // A hit that killed the bot leaves it in the dead state.
+        if (_bot.HealthNormalized <= 0) return;
 
         if(_bot.defaultProfile.isAggresive){
             _bot.target = GameManager.Instance.playerController.transform;

@@ -107,6 +107,8 @@ public class BotSM : MonoBehaviour
         IdleState = new BotIdleState(this);
         HuntState = new BotAttackState(this);
         WalkAroundState = new BotWalkAroundState(this);
+        // There is no run-away state for BotSM, so a passive animal that is hit walks off instead.
+        RunAwayState = WalkAroundState;
         DeadState = new BotDeathState(this);
 
         if(healthPoint == null)

@@ -80,6 +80,8 @@ public class BotWalkAroundState : IBehaviourState
     public virtual void TakeDamage(float damage)
     {
         _bot.TakeDamage(damage);
+        // A hit that killed the bot leaves it in the dead state.
+        if (_bot.HealthNormalized <= 0) return;
         if(_bot.defaultProfile.isAggresive){
             _bot.target = GameManager.Instance.playerController.transform;
             _bot.ChangeState(_bot.HuntState);

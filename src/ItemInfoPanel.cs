@@ -30,17 +30,19 @@ public class ItemInfoPanel : MonoBehaviour {
 	/// inventory rebuilds.
 	/// </summary>
 	public void UseCurentItem(){
+		Item item = InventoryController.Instance.playerItems[indexInInventory];
 		InventoryController.Instance.UseItem (indexInInventory);
         
-        // Reads the entry at the same index after use, so the entry must still be there.
-        if (InventoryController.Instance.playerItems[indexInInventory].amount <= 1)
+        // The stack is read through the reference taken before the use, since spending its last unit
+        // removes it from the list.
+        if (item.amount <= 1)
         {
-            itemAmount.text = InventoryController.Instance.playerItems[indexInInventory].amount.ToString();
+            itemAmount.text = item.amount.ToString();
             CloseItemInfoPanel();
         }
         else
         {
-            itemAmount.text = InventoryController.Instance.playerItems[indexInInventory].amount.ToString();
+            itemAmount.text = item.amount.ToString();
         }
     }
 

@@ -48,6 +48,7 @@ public class ManuManager : MonoBehaviour {
 	public string feedbacklink;
 
 	public void FeedBack() {
+		Application.OpenURL (feedbacklink);
 	}
 
 

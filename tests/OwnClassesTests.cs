@@ -4,9 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-public class OwnClassesTests
+public class OwnClassesTests : Play
 {
     static Image Button(string name)
     {

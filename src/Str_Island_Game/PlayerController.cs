@@ -69,12 +69,12 @@ namespace Str_Island_Game {
         }
 
         /// <summary>
-        /// Unlike the animal, this re-enters PauseState every paused frame, so the stored previous
-        /// state becomes PauseState after the first frame.
+        /// As in the animal, the state check keeps a paused player from re-entering PauseState each
+        /// frame, which would overwrite the state it returns to with PauseState itself.
         /// </summary>
         void Update()
         {
-            if (Singleton<GameManager>.Instance.IsPaused)
+            if (Singleton<GameManager>.Instance.IsPaused && currentState != PauseState)
             {
                 ChangeState(PauseState);
             }

@@ -144,7 +144,9 @@ namespace UnityEngine
                 Messages.Invoke(mb, "OnDisable");
         }
 
-        internal static void MarkPrefab(GameObject root)
+        // Host side: the object and its children become a prefab asset, outside the scene, woken only
+        // in their clones.
+        public static void MarkPrefab(GameObject root)
         {
             List<GameObject> tree = new List<GameObject>();
             root.Collect(tree);

@@ -94,6 +94,17 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            System.Collections.Generic.List<T> found = new System.Collections.Generic.List<T>();
+            foreach (GameObject go in Engine.SceneObjects())
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (c is T t)
+                            found.Add(t);
+            return found.ToArray();
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)FindObjectOfType(typeof(T));
