@@ -56,17 +56,12 @@ namespace Str_Island_Game {
         /// </summary>
         private void CheckInventoryCapacity()
         {
-            if (uiSlots.Count == inventory.Items.Count)
-            {
-                return;
-            }
-
-            // Shrinking cuts back to slotsMinCount, whatever the item count is.
+            // Shrinking cuts back to slotsMinCount, then grows again to fit the items.
             if (uiSlots.Count > inventory.Items.Count)
             {
                 uiSlots.RemoveRange(slotsMinCount, uiSlots.Count - slotsMinCount);
             }
-            else if (uiSlots.Count < inventory.Items.Count)
+            if (uiSlots.Count < inventory.Items.Count)
             {
                 int delta = inventory.Items.Count - uiSlots.Count;
                 int mod = delta%slotsAddAmount;
@@ -88,10 +83,10 @@ namespace Str_Island_Game {
                 }
             }
 
-	        // Items fill the slots in list order; any extra slots keep what they showed before.
-	        for (int i = 0; i < inventory.Items.Count; i++)
+	        // Items fill the slots in list order; any extra slots are cleared.
+	        for (int i = 0; i < uiSlots.Count; i++)
 	        {
-                uiSlots[i].Item = inventory.Items[i];
+                uiSlots[i].Item = i < inventory.Items.Count ? inventory.Items[i] : null;
             }
         }
 
