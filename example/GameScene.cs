@@ -110,7 +110,7 @@ namespace Example
                 Kit.Label("Text", cell.transform);
                 Kit.Label("Num", cell.transform);
                 Kit.Img("NumImg", cell.transform);
-                cell.gameObject.AddComponent<InventoryCell>();
+                cell.gameObject.AddComponent<InventoryCell>().itemInventoryIndex = i;
                 inv.itemsGUI[i] = cell;
             }
             inv.weaponImg = Kit.Img("Weapon Image", ui);
@@ -198,6 +198,8 @@ namespace Example
             pc.hitScreen = Kit.Img("Hit Screen", ui).gameObject;
             pc.hitScreen.SetActive(false);
             pc.weaponFillImg = Cooldown("Action Button", controls.transform);
+            pc.weaponFillImg.enabled = true;
+            pc.weaponFillImg.fillAmount = 0;
             gm.btnAction = pc.weaponFillImg.transform.parent.GetComponent<Image>();
             pc.btnJump = Cooldown("Jump Button", controls.transform);
             pc.btnRun = Cooldown("Run Button", controls.transform);
@@ -237,7 +239,7 @@ namespace Example
             Kit.Box("Sea Floor", null, new Vector3(0, -7, -110), new Vector3(400, 10, 200));
             Kit.Trigger(Kit.Obj("Water", null, new Vector3(-8, 10.5f, 0)), new Vector3(8, 3, 8)).tag = "Water";
 
-            GameObject tree = Kit.Obj("Tree", null, new Vector3(0, 10, 2.6f));
+            GameObject tree = Kit.Obj("Tree", null, new Vector3(0, 11.6f, 2.6f));
             Kit.Add<Res>(Kit.Box("Trunk", tree.transform, new Vector3(0, 11.6f, 2.6f), new Vector3(0.8f, 3.2f, 0.8f), "Res"), r =>
             {
                 r.resType = ResType.TIMBER_30;
