@@ -277,7 +277,7 @@ namespace Example
             {
                 c.playerTransform = p.transform;
                 c.groundLayer = LayerMask.GetMask("Ground");
-                c.DELETE_RADIUS_SQR = 160 * 160;
+                c.DELETE_RADIUS_SQR = 300 * 300;
                 c.botPrefabs = new[]
                 {
                     new BotPrefab { botType = BotType.BOAR, botGameObject = BotPrefab("Boar", true, bar) },
