@@ -12,6 +12,7 @@ namespace Example
         {
             Scenes.Register();
             SceneManager.LoadScene(args.Length > 0 ? args[0] : "menu");
+            Engine.Frame();
             if (!Console.IsInputRedirected)
                 Console.WriteLine(Host.Help);
             string line;
