@@ -12,7 +12,7 @@ namespace Example
     // The host's keyboard, mouse and touch screen: one typed command a line.
     public static class Host
     {
-        public const string Help = "frames N | wait SECONDS | press BUTTON | axis NAME VALUE | key KEYCODE | click NAME | touch NAME SECONDS | screen | load SCENE";
+        public const string Help = "frames N | wait SECONDS | press BUTTON | axis NAME VALUE | key KEYCODE | click NAME | touch NAME SECONDS | screen";
 
         public static void Execute(string line)
         {
@@ -49,9 +49,6 @@ namespace Example
                 case "screen":
                     Debug.Flush();
                     Console.Write(Screen());
-                    break;
-                case "load":
-                    SceneManager.LoadScene(rest);
                     break;
                 default:
                     Console.WriteLine("unknown command: " + line + "\n" + Help);
