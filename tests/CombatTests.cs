@@ -31,8 +31,8 @@ public class CombatTests : Play
     {
         Transform cam = Camera.main.transform;
         Vector3 d = p - cam.position;
-        float yaw = Mathf.DeltaAngle(cam.eulerAngles.y, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg);
-        float pitch = Mathf.DeltaAngle(cam.eulerAngles.x, Mathf.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
+        float yaw = DeltaAngle(cam.eulerAngles.y, (float)System.Math.Atan2(d.x, d.z) * Mathf.Rad2Deg);
+        float pitch = DeltaAngle(cam.eulerAngles.x, (float)System.Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
         Do("axis Mouse X " + F(yaw / 2), "axis Mouse Y " + F(-pitch / 2), "frames 1", "axis Mouse X 0", "axis Mouse Y 0");
     }
 
@@ -300,5 +300,10 @@ public class CombatTests : Play
         Assert.True(GameManager.Instance.deathScreen.activeSelf);
         Do("frames 3");
         Assert.False(Pc.hitScreen.activeSelf);
+    }
+
+    static float DeltaAngle(float from, float to)
+    {
+        return ((to - from) % 360 + 540) % 360 - 180;
     }
 }

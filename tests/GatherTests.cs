@@ -341,7 +341,7 @@ public class GatherTests : Play
         Vector3 at = preview.position;
         Quaternion turn = preview.rotation;
         Assert.True((at - new Vector3(0, 11.6f, 2.2f)).magnitude < 0.001f);
-        Assert.Equal(0, Mathf.RoundToInt(preview.eulerAngles.y) % 45);
+        Assert.Equal(0, (int)System.Math.Round(preview.eulerAngles.y) % 45);
         Assert.Equal("Build", GameManager.Instance.btnAction.sprite.name);
         Do("press Fire1", "frames 2");
         Transform fire = GameObject.Find("Campfire(Clone)").transform;

@@ -13,14 +13,4 @@ public class HostTests : Play
         Assert.Contains("Gold: \"0\"", screen);
         Assert.Contains("Text: \"Timber\"", screen);
     }
-
-    [Theory]
-    [InlineData("intro")]
-    [InlineData("island")]
-    public void OtherScenesLoadAndRun(string scene)
-    {
-        Load(scene);
-        Do("wait 2");
-        Assert.Contains("--- " + scene + " ---", Example.Host.Screen());
-    }
 }

@@ -182,7 +182,7 @@ public class MenuTests : Play
 
     static float Pitch(IntroBoat boat)
     {
-        return Mathf.DeltaAngle(0, boat.transform.localEulerAngles.x);
+        return DeltaAngle(0, boat.transform.localEulerAngles.x);
     }
 
     // Per phase: speed in units a second, pitch sign changes, lowest and highest pitch.
@@ -196,8 +196,8 @@ public class MenuTests : Play
             float p = Pitch(boat);
             if (p * last < 0)
                 swings++;
-            min = Mathf.Min(min, p);
-            max = Mathf.Max(max, p);
+            min = System.Math.Min(min, p);
+            max = System.Math.Max(max, p);
             last = p;
         }
         return new[] { Vector3.Distance(start, boat.transform.position) / (frames * 0.02f), swings, min, max };
@@ -220,5 +220,10 @@ public class MenuTests : Play
             Assert.InRange(phase[2], -11.6f, -9);
             Assert.InRange(phase[3], 10, 11.6f);
         }
+    }
+
+    static float DeltaAngle(float from, float to)
+    {
+        return ((to - from) % 360 + 540) % 360 - 180;
     }
 }

@@ -326,8 +326,8 @@ public class PlayerTests : Play
         for (int i = 0; i < 250; i++)
         {
             Do("frames 1");
-            low = Mathf.Min(low, boat.transform.position.y);
-            high = Mathf.Max(high, boat.transform.position.y);
+            low = System.Math.Min(low, boat.transform.position.y);
+            high = System.Math.Max(high, boat.transform.position.y);
         }
         Assert.True(boat.speed < 0.01f && boat.rSpeed < 0.1f);
         Assert.InRange(low, -0.351f, -0.34f);
@@ -392,8 +392,8 @@ public class PlayerTests : Play
         for (int i = 0; i < 200; i++)
         {
             Do("frames 1");
-            small = Mathf.Min(small, arrow.localScale.x);
-            big = Mathf.Max(big, arrow.localScale.x);
+            small = System.Math.Min(small, arrow.localScale.x);
+            big = System.Math.Max(big, arrow.localScale.x);
             shook |= GameObject.Find("Falling Rock") == null && cam.localPosition != new Vector3(0, 0.6f, 0);
         }
         Do("axis Horizontal 0", "frames 1");
