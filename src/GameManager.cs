@@ -76,6 +76,11 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void ShowItemInfo(ResType resType, int index)
     {
+        // NONE marks an empty cell, which has no item to show.
+        if (resType == ResType.NONE)
+        {
+            return;
+        }
         itemInfoPanel.ShowItemInfo(ResourceManager.Instance.GetResourceIcon(resType), ResourceManager.Instance.GetResourceName(resType),
             ResourceManager.Instance.GetResourceInfo(resType), InventoryController.Instance.playerItems[index].amount, index);
     }
