@@ -26,11 +26,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             axes[name] = value;
         }
 
-        public static void SetAxisZero(string name)
-        {
-            axes[name] = 0;
-        }
-
         public static bool GetButtonDown(string name)
         {
             int f;

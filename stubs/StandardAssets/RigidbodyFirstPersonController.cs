@@ -27,7 +27,6 @@ namespace UnityStandardAssets.Characters.FirstPerson
         float m_Stamina;
 
         public Vector3 Velocity { get { return m_RigidBody.velocity; } }
-        public bool Running { get { return m_Stamina > 0; } }
 
         void Awake()
         {

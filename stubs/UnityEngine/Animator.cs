@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: triggers, floats, layer weights found by layer name, and speed.
+// Stand-in for Unity's Animator: triggers, layer weights found by layer name, and speed.
 // The host sets up animation events as a clip's events would be: when a trigger is set, the
 // animator's next update sends the event's function to its own object (with an AnimationEvent
 // where the function takes one), provided the event's layer is weighted in.
@@ -28,7 +28,6 @@ namespace UnityEngine
         [SerializeField] List<float> m_Weights = new List<float> { 1f };
         [SerializeField] List<ClipEvent> m_Events = new List<ClipEvent>();
         readonly HashSet<string> triggers = new HashSet<string>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         // Host side: a layer of the controller, weighted out until the scripts weight it in.
         public void AddLayer(string layerName)
@@ -70,13 +69,7 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value)
         {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return floats.TryGetValue(name, out v) ? v : 0f;
+            // No clip blends here, so a float parameter changes nothing.
         }
 
         // The transitions take the set triggers, and the clips they start play their events.

@@ -117,13 +117,6 @@ namespace UnityEngine
     {
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
-            if (original is ScriptableObject)
-            {
-                ScriptableObject so = (ScriptableObject)Activator.CreateInstance(original.GetType(), true);
-                Serializer.CopyFields(original, so, new Dictionary<Object, Object>(), 0);
-                so.name = original.name + "(Clone)";
-                return so;
-            }
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> sources = new List<Component>();

@@ -110,16 +110,12 @@ namespace UnityEngine
         {
             if (go.isPrefab || go.destroyed)
                 return;
-            if (suspended > 0)
-            {
-                if (active && !pending.Contains(go))
-                    pending.Add(go);
-                if (active)
-                    return;
-            }
             if (active)
             {
-                WakeObject(go);
+                if (suspended == 0)
+                    WakeObject(go);
+                else if (!pending.Contains(go))
+                    pending.Add(go);
                 return;
             }
             foreach (Component c in go.components.ToArray())

@@ -9,12 +9,12 @@ namespace UnityEngine
     internal static class Messages
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool, Type), MethodInfo> cache = new Dictionary<(Type, string, bool, Type), MethodInfo>();
 
         internal static MethodInfo Find(Type type, string name, object value, bool hasValue)
         {
             Type valueType = value == null ? null : value.GetType();
-            string key = type.FullName + ":" + name + ":" + hasValue + ":" + valueType;
+            var key = (type, name, hasValue, valueType);
             MethodInfo found;
             if (cache.TryGetValue(key, out found))
                 return found;

@@ -24,8 +24,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStopped { get { return m_Stopped; } }
-
         public void Stop()
         {
             m_Stopped = true;

@@ -90,7 +90,6 @@ namespace UnityEngine
         public Collider collider;
 
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct LayerMask
@@ -130,11 +129,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return Array.IndexOf(names, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return names[layer] ?? "";
         }
 
         public static int GetMask(params string[] layerNames)
@@ -255,11 +249,12 @@ namespace UnityEngine
                 if (!t.isTrigger)
                     continue;
                 Bounds tb = t.bounds;
+                bool body = t.attachedRigidbody != null;
                 foreach (Collider o in all)
                 {
                     if (o == t || (o.isTrigger && now.Contains((o, t))))
                         continue;
-                    if ((t.attachedRigidbody == null && o.attachedRigidbody == null) || !tb.Intersects(o.bounds))
+                    if (!tb.Intersects(o.bounds) || (!body && o.attachedRigidbody == null))
                         continue;
                     now.Add((t, o));
                 }

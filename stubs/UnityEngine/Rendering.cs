@@ -38,7 +38,6 @@ namespace UnityEngine
         bool m_Visible;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Visible; } }
 
         // A renderer is seen while it is on and in front of the main camera.
         internal static void UpdateVisibility()
@@ -103,7 +102,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
         bool m_Playing;
 
         public bool isPlaying { get { return m_Playing; } }

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         // Inside FixedUpdate and after WaitForFixedUpdate this is the fixed step, as in the engine.
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_DeltaTime; } }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)m_Time; } }
         public static double timeAsDouble { get { return m_Time; } }
         public static float realtimeSinceStartup { get { return (float)m_Realtime; } }
@@ -22,7 +21,6 @@ namespace UnityEngine
         internal static void BeginFrame(float frameTime)
         {
             frameCount++;
-            unscaledDeltaTime = frameTime;
             m_Realtime += frameTime;
             m_DeltaTime = frameTime * timeScale;
             m_Time += m_DeltaTime;

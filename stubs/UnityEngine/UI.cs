@@ -37,7 +37,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }
@@ -130,7 +129,6 @@ namespace UnityEngine.SceneManagement
 
     public class AsyncOperation
     {
-        public bool isDone = true;
     }
 
     public static class SceneManager
