@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 namespace Example
 {
     // Starts the game as the engine would: registers the scenes, loads the first, then runs the loop on
-    // typed commands (or a file piped in).
+    // typed commands (or a file piped in) and quits when they end.
     public static class Program
     {
         public static void Main(string[] args)
@@ -18,6 +18,7 @@ namespace Example
             string line;
             while ((line = Console.ReadLine()) != null)
                 Host.Execute(line);
+            Engine.Quit();
             Debug.Flush();
         }
     }

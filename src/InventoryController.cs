@@ -161,6 +161,12 @@ public class InventoryController : MonoBehaviour {
 	void Start () {
 		Debug.Log ("additems");
 
+		// "newgame" is 0 when the menu's Load started the game; anything else is a new game.
+		if (PlayerPrefs.GetInt ("newgame", 1) == 0) {
+			LoadInventory ();
+			return;
+		}
+
 		// Starting kit; each call also posts a pickup message, so MsgManager must have run its
 		// Awake first.
 		AddItem (ResType.AXE_00, 1);
@@ -175,7 +181,20 @@ public class InventoryController : MonoBehaviour {
 		AddItem (ResType.TIMBER_30, 12);
 	}
 
-	// UNUSED CURRENTLY
+	/// <summary>
+	/// The save that LoadInventory reads: each resource's amount held (0 when none) under its idKey.
+	/// </summary>
+	private void OnApplicationQuit() {
+		foreach (ResourceItem resourceItem in ResourceManager.Instance.resources) {
+			PlayerPrefs.SetInt (resourceItem.idKey, 0);
+		}
+		foreach (Item item in playerItems) {
+			PlayerPrefs.SetInt (ResourceManager.Instance.GetResourceIdKey (item.resType), item.amount);
+		}
+		PlayerPrefs.SetInt ("haveSave", 1);
+		PlayerPrefs.Save ();
+	}
+
 	private void LoadInventory() {
 
 		Debug.LogWarning ("Loading playerItems...");

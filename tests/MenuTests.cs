@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.Utility;
@@ -31,17 +32,31 @@ public class MenuTests : Play
         Assert.Equal("game", Scene);
     }
 
-    [Fact]
-    public void WithASaveSurvivalShowsLoadWhichLoadsTheGame()
+    static string Items()
     {
-        PlayerPrefs.SetInt("haveSave", 1);
-        PlayerPrefs.SetInt("newgame", 1);
+        return string.Join(",", InventoryController.Instance.playerItems.Select(i => i.ToString()).OrderBy(i => i));
+    }
+
+    [Fact]
+    public void AGameLeftIsSavedLoadGivesItsItemsAndNewGameTheKit()
+    {
+        Load("menu");
+        Do("click Survival");
+        Assert.False(Find<ManuManager>("ManuManager").loadButton.activeSelf);
+        Do("click New game", "click Inventory", "touch Cell 0 0.1", "press Fire1", "wait 0.6", "press Fire1", "wait 0.6", "press Fire1", "wait 1");
+        string left = Items();
+        Assert.Contains("FIBER_08", left);
+        Engine.Quit();
         Load("menu");
         GameObject loading = Find<ManuManager>("ManuManager").loadingText;
-        Do("click Survival", "click Load");
+        Do("click Survival", "click Load", "frames 1");
         Assert.Equal(0, PlayerPrefs.GetInt("newgame"));
         Assert.True(loading.activeSelf);
         Assert.Equal("game", Scene);
+        Assert.Equal(left, Items());
+        Load("menu");
+        Do("click New game", "frames 1");
+        Assert.Equal("AXE_00 x1,BED_01 x3,BOW_02 x1,BOX_03 x20,CAMPFIRE_04 x3,HEALTH_POTION_15 x5,KNIFE_16 x1,MEAT_18 x5,STONE_26 x10,TIMBER_30 x12", Items());
     }
 
     [Fact]

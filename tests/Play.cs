@@ -27,6 +27,7 @@ public abstract class Play : IDisposable
             registered = true;
         }
         Time.timeScale = 1;
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "tests-prefs");
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         foreach (string axis in new[] { "Horizontal", "Vertical", "Mouse X", "Mouse Y" })

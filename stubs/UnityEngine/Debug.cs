@@ -1,6 +1,9 @@
 // Stand-in for Unity's Debug and the engine's console: each message is printed once, and a run of
 // the same message is collapsed into one line with its count.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -83,9 +86,27 @@ namespace UnityEngine
         }
     }
 
+    // The values are kept in a file of "key=value" lines, read back on first use as the engine
+    // keeps them between runs; Save writes it.
     public static class PlayerPrefs
     {
-        static readonly System.Collections.Generic.Dictionary<string, int> ints = new System.Collections.Generic.Dictionary<string, int>();
+        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "survival-island", "prefs");
+        static Dictionary<string, int> ints;
+
+        static Dictionary<string, int> Ints
+        {
+            get
+            {
+                if (ints == null)
+                {
+                    ints = new Dictionary<string, int>();
+                    if (File.Exists(path))
+                        foreach (string[] pair in File.ReadAllLines(path).Select(line => line.Split('=')))
+                            ints[pair[0]] = int.Parse(pair[1]);
+                }
+                return ints;
+            }
+        }
 
         public static int GetInt(string key)
         {
@@ -95,21 +116,23 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue)
         {
             int v;
-            return ints.TryGetValue(key, out v) ? v : defaultValue;
+            return Ints.TryGetValue(key, out v) ? v : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            ints[key] = value;
+            Ints[key] = value;
         }
 
         public static void DeleteAll()
         {
-            ints.Clear();
+            Ints.Clear();
         }
 
         public static void Save()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllLines(path, Ints.Select(kv => kv.Key + "=" + kv.Value));
         }
     }
 }

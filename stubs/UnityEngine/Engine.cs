@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop and scene lifetime. The host steps it with a fixed frame time:
 // Awake and OnEnable on creation, Start before the first update, FixedUpdate on fixed steps with the
 // physics after it, Update, Invoke and coroutines, the animators and agents, LateUpdate, visibility
-// messages, then the destroys and scene loads that the frame asked for.
+// messages, then the destroys and scene loads that the frame asked for; OnApplicationQuit on quitting.
 using System;
 using System.Collections.Generic;
 
@@ -331,6 +331,12 @@ namespace UnityEngine
                 pendingScene = null;
                 SceneManagement.SceneManager.LoadScene(s);
             }
+        }
+
+        // The application quits: each active behaviour gets OnApplicationQuit.
+        public static void Quit()
+        {
+            Call(Behaviours(), "OnApplicationQuit");
         }
 
         public static void Frames(int count)
