@@ -27,6 +27,18 @@ namespace Example
             return item;
         }
 
+        // A weapon in the hand, put away until it is taken.
+        static Weapon NewWeapon(string name, Transform hand, global::PlayerController.Weapon kind, float reloadTime)
+        {
+            Weapon weapon = Kit.Add<Weapon>(Kit.Obj(name, hand, new Vector3(0.3f, -0.3f, 0.5f)), w => w.sound = w.gameObject.AddComponent<AudioSource>());
+            weapon.data = ScriptableObject.CreateInstance<WeaponData>();
+            weapon.data.animationType = kind;
+            weapon.data.damage.damageDistance = 2;
+            weapon.data.reloadTime = reloadTime;
+            weapon.gameObject.SetActive(false);
+            return weapon;
+        }
+
         static void Island()
         {
             Canvas canvas = Kit.Canvas("HUD Canvas");
@@ -53,12 +65,8 @@ namespace Example
             anim.AddEvent("Hit", null, "AnimationInteract");
             Kit.Add<AnimationEventHandler>(p, h => h.unit = player);
 
-            Weapon axe = Kit.Add<Weapon>(Kit.Obj("Axe", cam.transform, new Vector3(0.3f, -0.3f, 0.5f)), w => w.sound = w.gameObject.AddComponent<AudioSource>());
-            axe.data = ScriptableObject.CreateInstance<WeaponData>();
-            axe.data.animationType = global::PlayerController.Weapon.AXE;
-            axe.data.damage.damageDistance = 2;
-            axe.data.reloadTime = 0.5f;
-            axe.gameObject.SetActive(false);
+            Weapon axe = NewWeapon("Axe", cam.transform, global::PlayerController.Weapon.AXE, 0.5f);
+            Weapon pole = NewWeapon("Fishing Pole", cam.transform, global::PlayerController.Weapon.FISHPOLE, 1);
             player.defayltWeapon = axe;
             player.profile = new VitalParams { Health = 100, Energy = 100, Food = 100 };
             InventoryContainer inventory = ScriptableObject.CreateInstance<InventoryContainer>();
@@ -78,10 +86,15 @@ namespace Example
             });
             InventoryContainerUI ui = Kit.Add<InventoryContainerUI>(Kit.Ui("Inventory UI", canvas.transform), u => u.itemSlotPrefab = slot);
             Kit.Btn("Inventory", canvas.transform, ui.UpdateContainerUI);
+            Kit.Btn("Take Axe", canvas.transform, () => player.SetWeapon(axe));
+            Kit.Btn("Take Fishing Pole", canvas.transform, () => player.SetWeapon(pole));
 
             GameObject wolf = Kit.Box("Wolf", null, new Vector3(10, 0.5f, 10), Vector3.one, "Animal", Kit.Animal);
             wolf.AddComponent<Animator>();
             Kit.Add<AnimalBase>(wolf, a => a.target = p.transform);
+            GameObject deer = Kit.Box("Deer", null, new Vector3(-10, 0.5f, 10), Vector3.one, "Animal", Kit.Animal);
+            deer.AddComponent<Animator>();
+            deer.AddComponent<AnimalBase>();
             Kit.Add<Res>(Kit.Box("Stone", null, new Vector3(0, 1.6f, 2.2f), Vector3.one, "Res", Kit.Resource), r =>
             {
                 r.resType = ResType.STONE_26;

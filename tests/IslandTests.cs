@@ -87,20 +87,18 @@ public class IslandTests : Play
     }
 
     [Theory]
-    [InlineData(global::PlayerController.Weapon.AXE, false)]
-    [InlineData(global::PlayerController.Weapon.FISHPOLE, true)]
-    public void OnlyTheFishingPoleFishesAtTheLake(global::PlayerController.Weapon kind, bool fishes)
+    [InlineData("Axe", false)]
+    [InlineData("Fishing Pole", true)]
+    public void OnlyTheFishingPoleFishesAtTheLakeAndTheAxeStillCollects(string weapon, bool fishes)
     {
         Island();
-        Weapon w = new GameObject("Pole").AddComponent<Weapon>();
-        w.data = ScriptableObject.CreateInstance<WeaponData>();
-        w.data.animationType = kind;
-        player.SetWeapon(w);
-        Do("axis \"Mouse X\" 1", "frames 45", "axis \"Mouse X\" 0");
+        Do("click Take " + weapon, "axis \"Mouse X\" 1", "frames 45", "axis \"Mouse X\" 0");
         for (int i = 0; i < 20 && (Item("Fish") == null || Item("Fish").Info.count < 2); i++)
             Do("press Fire1", "wait 1");
         Assert.Equal(fishes ? 2 : 1, player.inventory.Items.Count);
         Assert.Equal(fishes ? 2 : 0, Item("Fish") == null ? 0 : Item("Fish").Info.count);
+        Do("click Take Axe", "axis \"Mouse X\" -1", "frames 45", "axis \"Mouse X\" 0", "press Fire1", "wait 0.5");
+        Assert.Equal(2, stone.useCountToDestroy);
     }
 
     [Fact]
@@ -149,6 +147,8 @@ public class IslandTests : Play
         Assert.Equal(left, player.inventory.Items.Count);
         Assert.Equal("Item " + (left - 1), ui[left - 1].itemName.text);
         Assert.Null(ui[left].Item);
+        Assert.Equal(ui.Count, Find<InventoryContainerUI>("Inventory UI").transform.childCount);
+        Assert.Equal(left, Screen().Split("  Name: \"").Length - 1);
     }
 
     [Fact]
@@ -177,6 +177,18 @@ public class IslandTests : Play
         Assert.Equal(2, stone.useCountToDestroy);
         Assert.Equal(1, wolf.anim.speed);
         Assert.NotEqual(at, wolf.transform.position);
+    }
+
+    [Fact]
+    public void TheDeerWandersToAPointOfItsPathWhileTheWolfHunts()
+    {
+        Island();
+        AnimalBase deer = Find<AnimalBase>("Deer");
+        Vector3 start = deer.transform.position;
+        Do("wait 10");
+        Assert.NotEqual(start, deer.transform.position);
+        Assert.Equal(0.25f, deer.agent.destination.y);
+        Assert.True(Vector3.Distance(player.transform.position, Find<AnimalBase>("Wolf").agent.destination) < 0.1f);
     }
 
     [Fact]

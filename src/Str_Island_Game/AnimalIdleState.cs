@@ -35,8 +35,12 @@ namespace Str_Island_Game
                 return;
             }
 
-            // The timer only counts down; nothing here acts when it reaches zero.
             time -= Time.deltaTime;
+
+            if (time < 0)
+            {
+                _animal.ChangeState(_animal.WalkAroundState);
+            }
         } 
 
         public void StateLateUpdate(){} 

@@ -18,6 +18,8 @@ namespace Str_Island_Game
 
         public void OnEnterState(IBehaviourState previouseState)
         {
+            path = new NavMeshPath();
+            BuildPath();
         } 
 
         public void OnExitState()
@@ -33,7 +35,7 @@ namespace Str_Island_Game
         } 
 
         /// <summary>
-        /// Moves toward targetPos every frame; it stays at the origin until BuildPath runs.
+        /// Moves toward targetPos every frame.
         /// </summary>
         public void StateUpdate()
         {

@@ -59,7 +59,7 @@ namespace Str_Island_Game {
             // Shrinking cuts back to slotsMinCount, then grows again to fit the items.
             if (uiSlots.Count > inventory.Items.Count)
             {
-                uiSlots.RemoveRange(slotsMinCount, uiSlots.Count - slotsMinCount);
+                CheckSlotsCapacity();
             }
             if (uiSlots.Count < inventory.Items.Count)
             {
@@ -94,6 +94,10 @@ namespace Str_Island_Game {
         {
             if (uiSlots.Count > slotsMinCount)
             {
+                for (int i = slotsMinCount; i < uiSlots.Count; i++)
+                {
+                    Destroy(uiSlots[i].transform.parent.gameObject);
+                }
                 uiSlots.RemoveRange(slotsMinCount, uiSlots.Count - slotsMinCount);
             }
         }
