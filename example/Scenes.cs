@@ -13,7 +13,7 @@ namespace Example
         public static void Register()
         {
             Kit.Layers();
-            Application.bundleIdentifier = "com.gamema.survivalisland";
+            Application.bundleIdentifier = "com.gamema.example";
             SceneManager.RegisterScene("menu", Menu);
             SceneManager.RegisterScene("intro", Intro);
             SceneManager.RegisterScene("game", Game);
@@ -46,7 +46,7 @@ namespace Example
             Kit.Btn("Share", canvas.transform, () => social.SetActive(true));
             Kit.Add<GMSocialButtons>(social, s =>
             {
-                s.title = "Survival Island";
+                s.title = "Example";
                 s.description = "Survive on a wild island";
                 s.facebookButton = Kit.Btn("Facebook", social.transform);
                 s.vkButton = Kit.Btn("VK", social.transform);

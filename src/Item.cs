@@ -9,10 +9,6 @@ public class Item
     public ResType resType;
     public int amount;
 
-    public Item()
-    {
-    }
-
     public Item(ResType resType, int amount)
     {
         this.resType = resType;

@@ -30,9 +30,9 @@ public class CombatTests : Play
     void Aim(Vector3 p)
     {
         Transform cam = Camera.main.transform;
-        Vector3 d = p - cam.position;
-        float yaw = DeltaAngle(cam.eulerAngles.y, (float)System.Math.Atan2(d.x, d.z) * Mathf.Rad2Deg);
-        float pitch = DeltaAngle(cam.eulerAngles.x, (float)System.Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg);
+        Vector3 look = Quaternion.LookRotation(p - cam.position).eulerAngles;
+        float yaw = DeltaAngle(cam.eulerAngles.y, look.y);
+        float pitch = DeltaAngle(cam.eulerAngles.x, look.x);
         Do("axis Mouse X " + F(yaw / 2), "axis Mouse Y " + F(-pitch / 2), "frames 1", "axis Mouse X 0", "axis Mouse Y 0");
     }
 
@@ -111,7 +111,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void BowArrowSticksIntoTheWolfAndGoesAfterSevenSeconds()
+    public void BowArrowSticksIntoTheWolfWhoseBarHidesOutOfViewAndGoesAfterSevenSeconds()
     {
         Load("game");
         BotSM wolf = ShootTheWolf();
@@ -121,7 +121,9 @@ public class CombatTests : Play
         Assert.False(arrow.GetComponent<TrailRenderer>().enabled);
         Assert.Equal(0.65f, wolf.HealthNormalized, 4);
         Assert.Contains("Bar Progress:  fill 0.65", Example.Host.Screen());
-        Do("wait 6.9");
+        Do("axis Mouse X 30", "frames 3", "axis Mouse X 0");
+        Assert.DoesNotContain("Bar Progress", Example.Host.Screen());
+        Do("wait 6.8");
         Assert.True(arrow != null);
         Do("wait 0.2");
         Assert.True(arrow == null);
@@ -243,17 +245,6 @@ public class CombatTests : Play
         BotSM far = added().First(b => !sc.bots.Contains(b.gameObject));
         Do("wait 3.1");
         Assert.True(far == null);
-    }
-
-    [Fact]
-    public void WolfHealthBarHidesWhenTheWolfLeavesTheView()
-    {
-        Load("game");
-        BotSM wolf = ShootTheWolf();
-        Until(() => wolf.HealthNormalized < 1, 2);
-        Assert.Contains("Bar Progress:  fill 0.65", Example.Host.Screen());
-        Do("axis Mouse X 30", "frames 3", "axis Mouse X 0");
-        Assert.DoesNotContain("Bar Progress", Example.Host.Screen());
     }
 
     [Fact]

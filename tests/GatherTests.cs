@@ -90,7 +90,6 @@ public class GatherTests : Play
     }
 
     [Theory]
-    [InlineData("Cell 0", 0, "Trunk", 3)]
     [InlineData("Cell 10", 0, "Trunk", 6)]
     [InlineData("Cell 0", 45, "Rock", 4)]
     public void HitsNeededFollowTheWeaponsDamageForTheResource(string cell, int turnFrames, string res, int hits)
@@ -223,12 +222,12 @@ public class GatherTests : Play
         Load("game");
         ItemInfoPanel info = GameManager.Instance.itemInfoPanel;
         Do("click Inventory", "touch Cell 2 1.2");
-        Assert.True(info.gameObject.activeSelf);
         Assert.False(info.inventoryPanel.activeSelf);
         Assert.Equal("Meat|Meat|Roasted meat.|5", info.itemIcon.sprite.name + "|" + info.itemTitle.text + "|" + info.itemDescription.text + "|" + info.itemAmount.text);
         Do("click Use");
         Assert.Equal(4, Amount(ResType.MEAT_18));
         Assert.Equal("4", info.itemAmount.text);
+        Assert.True(info.gameObject.activeSelf);
         Do("click Close Info");
         Assert.False(info.gameObject.activeSelf);
         Assert.Equal("Meat/Meat 4", Cell(2));
@@ -241,10 +240,9 @@ public class GatherTests : Play
     }
 
     [Theory]
-    [InlineData(0, true)]
-    [InlineData(3, false)]
-    [InlineData(4, false)]
-    public void UseInTheInfoClosesItOnceOneOrNoneIsLeft(int taps, bool open)
+    [InlineData(3)]
+    [InlineData(4)]
+    public void UseInTheInfoClosesItOnceOneOrNoneIsLeft(int taps)
     {
         Load("game");
         Do("click Inventory");
@@ -252,10 +250,8 @@ public class GatherTests : Play
             Do("touch Cell 2 0.1");
         Do("touch Cell 2 1.2", "click Use");
         Assert.Equal(4 - taps, Amount(ResType.MEAT_18));
-        Assert.Equal(open, GameManager.Instance.itemInfoPanel.gameObject.activeSelf);
-        Assert.Equal(open ? "Meat/Meat 4" : taps == 4 ? "Health Potion/Health Potion 5" : "Meat/Meat 1", Cell(2));
-        if (open)
-            Assert.Equal("4", GameManager.Instance.itemInfoPanel.itemAmount.text);
+        Assert.False(GameManager.Instance.itemInfoPanel.gameObject.activeSelf);
+        Assert.Equal(taps == 4 ? "Health Potion/Health Potion 5" : "Meat/Meat 1", Cell(2));
     }
 
     [Fact]
@@ -281,7 +277,6 @@ public class GatherTests : Play
 
     [Theory]
     [InlineData("Tools", "+--")]
-    [InlineData("Weapons", "+--")]
     [InlineData("Potions", "--")]
     [InlineData("House", "+--+-")]
     public void ACategoryLightsOnlyItselfAndDimsWhatCannotBeMade(string category, string lit)

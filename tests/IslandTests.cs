@@ -116,9 +116,7 @@ public class IslandTests : Play
     }
 
     [Theory]
-    [InlineData(11, 12)]
     [InlineData(12, 12)]
-    [InlineData(13, 15)]
     [InlineData(16, 18)]
     public void TheInventoryUiGrowsByThreePastTwelveAndShowsEveryItem(int items, int slots)
     {

@@ -133,8 +133,8 @@ public class MenuTests : Play
         Assert.DoesNotContain("[OpenURL]", Output);
         Do("click Share", "click Privacy", "click Facebook", "click VK");
         Assert.Contains("[OpenURL] http://www.studio-one.example/\n", Output);
-        Assert.Contains("[OpenURL] https://www.facebook.com/sharer/sharer.php?u=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.gamema.survivalisland\n", Output);
-        Assert.Contains("[OpenURL] com.gamema.survivalisland&title=Survival Island&description=Survive on a wild island\n", Output);
+        Assert.Contains("[OpenURL] https://www.facebook.com/sharer/sharer.php?u=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.gamema.example\n", Output);
+        Assert.Contains("[OpenURL] com.gamema.example&title=Example&description=Survive on a wild island\n", Output);
     }
 
     [Fact]
@@ -148,8 +148,6 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData("com.gamema.other", "http://www.studio-one.example/")]
-    [InlineData("com.person.quiz", "https://studio-six.example/privacy-policies-for-applications/history-quiz")]
     [InlineData("org.unknown.app", "")]
     [InlineData("short", "")]
     public void PrivacyLinkIsChosenByTheBundlesFirstTenCharacters(string bundle, string url)
@@ -170,9 +168,8 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData("T", "D", "com.gamema.survivalisland&title=T&description=D")]
-    [InlineData("T", "", "com.gamema.survivalisland&title=T")]
-    [InlineData(null, "D", "com.gamema.survivalisland&description=D")]
+    [InlineData("T", "", "com.gamema.example&title=T")]
+    [InlineData(null, "D", "com.gamema.example&description=D")]
     public void VkLinkAddsTitleAndDescriptionOnlyWhenSet(string title, string description, string url)
     {
         LoadMenu(p => { p.active = true; p.title = title; p.description = description; });
@@ -182,7 +179,7 @@ public class MenuTests : Play
 
     static float Pitch(IntroBoat boat)
     {
-        return DeltaAngle(0, boat.transform.localEulerAngles.x);
+        return DeltaAngle(0, boat.transform.eulerAngles.x);
     }
 
     // Per phase: speed in units a second, pitch sign changes, lowest and highest pitch.

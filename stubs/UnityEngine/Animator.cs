@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class AnimationEvent
     {
-        public string functionName;
     }
 
     public class Animator : Behaviour, IFrameUpdate
@@ -83,7 +82,7 @@ namespace UnityEngine
             foreach (string t in fired)
                 foreach (ClipEvent e in m_Events)
                     if (e.trigger == t && (e.layer == null || (GetLayerIndex(e.layer) >= 0 && m_Weights[GetLayerIndex(e.layer)] > 0)))
-                        gameObject.Send(e.function, new AnimationEvent { functionName = e.function }, true, true);
+                        gameObject.Send(e.function, new AnimationEvent(), true, true);
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Debug and the engine's console: each message is printed once, and a run of
-// the same message is collapsed into one line with its count.
+// Stand-in for Unity's Debug, Application and PlayerPrefs, and the engine's console: each message is
+// printed once, and a run of the same message is collapsed into one line with its count.
 using System;
 
 namespace UnityEngine

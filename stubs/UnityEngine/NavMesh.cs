@@ -1,10 +1,9 @@
-// Stand-in for Unity's NavMeshAgent (UnityEngine namespace, as in Unity 5): the agent walks its
-// object straight toward its destination while not stopped. There is no navigation mesh.
+// Stand-in for Unity's NavMeshAgent and NavMeshPath (UnityEngine namespace, as in Unity 5): the agent
+// walks its object straight toward its destination while not stopped. There is no navigation mesh.
 namespace UnityEngine
 {
     public class NavMeshPath
     {
-        public Vector3[] corners = new Vector3[0];
     }
 
     public class NavMeshAgent : Behaviour, IFrameUpdate
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
-            path.corners = new[] { transform.position, targetPosition };
             return true;
         }
 

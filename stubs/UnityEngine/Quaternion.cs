@@ -150,7 +150,7 @@ namespace UnityEngine
             return Normalized(q);
         }
 
-        private static Quaternion Normalized(Quaternion q)
+        internal static Quaternion Normalized(Quaternion q)
         {
             float n = (float)Math.Sqrt(Dot(q, q));
             return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);

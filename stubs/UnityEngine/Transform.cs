@@ -10,7 +10,7 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         internal Transform m_Parent;
         public Vector3 localPosition = Vector3.zero;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion m_LocalRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         internal void CopyFrom(Transform t)
@@ -61,6 +61,13 @@ namespace UnityEngine
                 Engine.MarkPrefab(gameObject);
         }
 
+        // The engine keeps a rotation normalised: what is assigned is scaled to unit length.
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set { m_LocalRotation = Quaternion.Normalized(value); }
+        }
+
         public Vector3 lossyScale
         {
             get
@@ -83,7 +90,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UI: Canvas, Image, Text and Button as plain records; a button's onClick is a
-// UnityEvent that the host invokes for a click.
+// UnityEvent (Events) that the host invokes for a click. Also EventSystems' pointer handlers and
+// ExecuteEvents, SceneManagement's SceneManager (a scene is built by the host's builder),
+// Advertisements' Advertisement and the SocialPlatforms namespace.
 using System;
 
 namespace UnityEngine
@@ -21,7 +23,14 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        [SerializeField] float m_FillAmount = 1f;
+
+        // The engine clamps the fill to 0..1.
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
     }
 
     public class Text : Graphic
