@@ -79,7 +79,7 @@ public class BotController : MonoBehaviour
             target.y = 0;
             float length = Random.Range(MIN_RADIUS, MAX_RADIUS);
 
-            Vector3 pos = target * length;
+            Vector3 pos = target.normalized * length;
             Vector3 start = GameManager.Instance.playerController.transform.position + Vector3.up * 300.0f + pos;
 
             RaycastHit hit;

@@ -63,6 +63,10 @@ public class BotHealthUI : MonoBehaviour {
 	}
 
     public void ShowBar () {
+        // Only a bar hidden within its life time comes back; an expired or never shown one counts 0.
+        if(curLifeTime > 0){
+            gameObject.SetActive(true);
+        }
 	}
 
     public void DestroySelf(){

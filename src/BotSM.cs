@@ -234,18 +234,19 @@ public class BotSM : MonoBehaviour
         Debug.Log(nextState);
 
         // The old state exits before the new one enters, and the new state receives the state it
-        // replaces. On the first call that previous state is null.
-        if (_currentState != null)
+        // replaces. On the first call that previous state is null. The new state is current before
+        // it enters, so a change made while entering stays.
+        IBehaviourState previousState = _currentState;
+        _currentState = nextState;
+        if (previousState != null)
         {
-            _currentState.OnExitState();
-            nextState.OnEnterState(_currentState);
+            previousState.OnExitState();
+            nextState.OnEnterState(previousState);
         }
         else
         {
             nextState.OnEnterState(null);
         }
-
-        _currentState = nextState;
     }
 
     private void Die()

@@ -72,7 +72,7 @@ public class BotSMController : MonoBehaviour
             i--;
 
             //2Д координаты для расчета
-            Vector3 target = Random.insideUnitCircle;
+            Vector3 target = Random.insideUnitCircle.normalized;
 
             //Так как игра происходит в 3Д пространстве, плоскость XZ должна быть основной
             //Исходя из этого для расчета позиции новосоздаваемого префаба, значения flat 2Д поэлементно переводим в 3Д

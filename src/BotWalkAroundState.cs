@@ -16,7 +16,7 @@ public class BotWalkAroundState : IBehaviourState
     public void OnEnterState(IBehaviourState previouseState)
     {
         // insideUnitCircle gives x,y; y is moved to z to make a horizontal offset.
-        Vector3 rndPoint = Random.insideUnitCircle;
+        Vector3 rndPoint = Random.insideUnitCircle.normalized;
         rndPoint.z = rndPoint.y;
         rndPoint.y = 0;
         float rndDist = Random.Range(10, 20);

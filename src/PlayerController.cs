@@ -471,6 +471,7 @@ public class PlayerController : MonoBehaviour
             GameManager.Instance.sndCraft.Play();
 
             Destroy(build_tmp);
+            build_tmp = null;
 
             playerAction -= Build;
             playerAction += WeaponAction;
@@ -492,6 +493,7 @@ public class PlayerController : MonoBehaviour
             {
                 InventoryController.Instance.playerItems.RemoveAt(deletItemIndex);
             }
+            InventoryController.Instance.InitInventory();
 
             
             Debug.Log(32334);

@@ -180,6 +180,7 @@ public class ResourceManager : MonoBehaviour
                 slots[i].transform.FindChild("Image").GetComponent<Image>().color = new Color(1f, 1f, 1f, 0.5f);
                 slots[i].transform.FindChild("Image").GetComponent<Image>().sprite = emptyCell;
                 slots[i].transform.FindChild("Text").GetComponent<Text>().text = string.Empty;
+                slots[i].GetComponent<Button>().onClick.RemoveAllListeners();
             }
         }
     }

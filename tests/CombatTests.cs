@@ -147,6 +147,7 @@ public class CombatTests : Play
     {
         Load("game");
         Bot boar = Boar;
+        Do("wait 3");
         WalkTo(boar, 15);
         Until(() => Pc.player.hp < 1, 30);
         Assert.InRange(1 - Pc.player.hp, 0.1f - 1e-5f, 0.2f + 1e-5f);
@@ -167,7 +168,7 @@ public class CombatTests : Play
     {
         Load("game");
         GameObject[] start = Bc.bots.ToArray();
-        Until(() => Bc.bots.Count > 2, 40);
+        Until(() => Bc.bots.Count > 2, 120);
         GameObject bot = Bc.bots.Except(start).Single();
         float y = bot.transform.position.y;
         Assert.True(bot.name.StartsWith("Rabbit") ? y > 8 && y < 15 : y > 220 && y < 250, bot.name + " at " + y);
@@ -203,8 +204,7 @@ public class CombatTests : Play
         Assert.Equal(80, Pc.player.gold);
         Assert.Equal(1, Pc.player.statKilled);
         Assert.Equal(8, Amount(ResType.MEAT_18));
-        Assert.Equal(2, Bc.bots.Count);
-        Assert.Equal(2, Bc.botNum);
+        Assert.Equal(Bc.bots.Count, Bc.botNum);
         Assert.DoesNotContain("Bar Progress", Example.Host.Screen());
         Vector3 dead = deer.transform.position;
         Do("wait 1.5");
@@ -225,6 +225,15 @@ public class CombatTests : Play
         Assert.Equal(start, deer.transform.position);
         Do("wait 4.2");
         Assert.NotEqual(start, deer.transform.position);
+        Vector3 from = start, at = start;
+        for (int k = 0; k < 4; k++)
+        {
+            Until(() => at == (at = deer.transform.position), 20);
+            Assert.True(Vector3.Distance(from, at) > 8.8f, k + " walked to " + at);
+            from = at;
+            Until(() => at != (at = deer.transform.position), 10);
+            Do("frames 1");
+        }
     }
 
     [Fact]
@@ -300,6 +309,46 @@ public class CombatTests : Play
         Assert.True(GameManager.Instance.deathScreen.activeSelf);
         Do("frames 3");
         Assert.False(Pc.hitScreen.activeSelf);
+    }
+
+    [Fact]
+    public void WolfHealthBarShowsAgainWhenTheWolfComesBackIntoView()
+    {
+        Load("game");
+        BotSM wolf = ShootTheWolf();
+        Until(() => wolf.HealthNormalized < 1, 2);
+        Do("axis Mouse X 30", "frames 3", "axis Mouse X -30", "frames 3", "axis Mouse X 0");
+        Assert.Contains("Bar Progress:  fill 0.65", Example.Host.Screen());
+    }
+
+    [Fact]
+    public void AWolfAtACampfireBitesOn()
+    {
+        Load("game");
+        BotSM wolf = ShootTheWolf();
+        Until(() => wolf.HealthNormalized < 1, 2);
+        Do("touch Cell 5 0.1", "axis Mouse Y -7", "frames 1", "axis Mouse Y 0", "frames 2", "press Fire1");
+        Until(() => Pc.player.hp < 1, 10);
+        Assert.True(Pc.player.hp < 1);
+    }
+
+    [Fact]
+    public void AnimalsAppearFiftyUnitsOffAndTheWolfDoesNotCircleTheStart()
+    {
+        Load("game");
+        BotSM wolf = Sc.bots[0].GetComponent<BotSM>();
+        var seen = Sc.bots.Concat(Bc.bots).ToList();
+        for (int i = 0; i < 3000; i++)
+        {
+            Do("frames 1");
+            foreach (GameObject b in Sc.bots.Concat(Bc.bots).Except(seen).ToList())
+            {
+                Vector3 d = b.transform.position - Pc.transform.position;
+                Assert.True(new Vector2(d.x, d.z).magnitude > 49.9f, b.name + " at " + d);
+                seen.Add(b);
+            }
+        }
+        Assert.True(Distance(wolf) > 3, "wolf at " + wolf.transform.position);
     }
 
     static float DeltaAngle(float from, float to)

@@ -405,4 +405,27 @@ public class GatherTests : Play
         Assert.InRange(int.Parse(first.text), 100, 998);
         Assert.EndsWith("|||", Rows());
     }
+
+    [Fact]
+    public void ASlotPastTheCategorysRecipesDoesNothing()
+    {
+        Load("game");
+        Do("click Crafting", "click House", "click Tools", "click Slot 4");
+        Assert.True(GameManager.Instance.panelSlots.activeSelf);
+        Assert.False(Rm.r2_panel.activeSelf || Rm.r3_panel.activeSelf);
+    }
+
+    [Fact]
+    public void CampfiresPlacedWithTheInventoryOpenGiveBackTheHandAndLeaveTheirCell()
+    {
+        Load("game");
+        Do("click Inventory");
+        for (int k = 0; k < 4; k++)
+        {
+            Do("touch Cell 5 0.1", "frames 3", "press Fire1");
+            Assert.Equal(k < 3 ? "Arm" : "Knife", GameManager.Instance.btnAction.sprite.name);
+            Assert.Equal(k < 2 ? "Campfire/Campfire " + (2 - k) : "Knife/Knife 1", Cell(5));
+        }
+        Assert.Equal(3, Object.FindObjectsOfType<Campfire>().Length);
+    }
 }
