@@ -27,9 +27,9 @@ public class BotController : MonoBehaviour
     public float MAX_RADIUS = 150.0f;
     public float MIN_RADIUS = 50.0f;
     /// <summary>
-    /// The culling test compares squared distances, so 200 means a radius of about 14.1 units.
+    /// The culling test compares squared distances, so 200 * 200 means a radius of 200 units.
     /// </summary>
-    public float DELETE_RADIUS_SQR = 200.0f;
+    public float DELETE_RADIUS_SQR = 200.0f * 200.0f;
     public int MAX_BOT = 30;
 
     public float createBotTimeDelay = 5.0f;

@@ -195,9 +195,9 @@ public class BotSM : MonoBehaviour
 
     public bool TargerNearRotation(Vector3 pos)
     {
-        // Both yaw values are Euler angles in the 0..360 range, and their raw difference is tested
-        // against 5 degrees.
-        float angleTo = (selfTransform.rotation.eulerAngles.y - (Quaternion.LookRotation(pos - selfTransform.position)).eulerAngles.y);
+        // Both yaw values are Euler angles in the 0..360 range; their shortest difference across 0 is
+        // tested against 5 degrees.
+        float angleTo = Mathf.DeltaAngle(selfTransform.rotation.eulerAngles.y, (Quaternion.LookRotation(pos - selfTransform.position)).eulerAngles.y);
 
         return Mathf.Abs(angleTo) < 5.0f ? true : false;
     }

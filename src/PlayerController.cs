@@ -233,10 +233,10 @@ public class PlayerController : MonoBehaviour
         WeaponObject curWeapon = GetCurrentWeaponObject();
         if (curWeapon.num > 0)
         {
-            // Energy is taken as soon as it suffices, before the cooldown is checked.
-            if (MinusEnergyToFire())
+            // Energy is taken only once the cooldown has finished.
+            if (canFire)
             {
-                if (canFire)
+                if (MinusEnergyToFire())
                 {
                     curWeapon.num--;
                     curWeapon.Fire(Camera.main.transform.forward);
@@ -380,6 +380,8 @@ public class PlayerController : MonoBehaviour
         else
         {
             Debug.Log("svtrnut bild");
+            // resetBuild puts the hand back, so the weapon remembered by the first preview is kept.
+            Weapon weapon = beforBuild;
             resetBuild();
             build_resItem = resItem;
             if (resItem.prefabBuildMode != null)
@@ -393,7 +395,7 @@ public class PlayerController : MonoBehaviour
             }
 
             build_tmp = Instantiate(build_prefab);
-            beforBuild = currentWeapon;
+            beforBuild = weapon;
             playerAction += Build;
             playerAction -= WeaponAction;
         }

@@ -187,8 +187,7 @@ public class ResourceManager : MonoBehaviour
 
     /// <summary>
     /// A recipe is craftable when every ingredient matches an inventory stack with enough amount.
-    /// The count goes down once per matching stack, so two matching stacks for one ingredient also
-    /// lower it, and the result then differs from zero.
+    /// The count goes down once per ingredient, at the first stack that has enough.
     /// </summary>
     private bool CanCraft(Recipe recipe)
     {
@@ -201,6 +200,7 @@ public class ResourceManager : MonoBehaviour
                 if (ritem.itemType == item.resType && ritem.itemNum <= item.amount)
                 {
                     num -= 1;
+                    break;
                 }
             }
         }
@@ -242,8 +242,7 @@ public class ResourceManager : MonoBehaviour
             // cleared, so clicking it does nothing.
             if (isCanCraft)
             {
-                // The recipe is later looked up again by index in the menu current at craft time,
-                // not at click time.
+                // The recipe is looked up again by index in the menu current when crafting starts.
                 btn_r2_craft.GetComponent<Button>().onClick.AddListener(() => { var i = id; ShowCraftProgress(i); }); 
                 btn_r2_craft.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
             }
@@ -357,6 +356,7 @@ public class ResourceManager : MonoBehaviour
 
     IEnumerator StartCraftProgress(int recId)
     {
+        var rec = GetRecipe(recId, currentRecipiesMenu);
         r2_panel.SetActive(false);
         r3_panel.SetActive(false);
         GameManager.ShowAD();
@@ -374,24 +374,23 @@ public class ResourceManager : MonoBehaviour
             perc += Time.deltaTime * 5;
         }
 
-        var rec = GetRecipe(recId, currentRecipiesMenu);
-
         // Remove resourses
         foreach(var ritem in rec.items)
         {
-            // Only the last emptied stack per ingredient is tracked. Removal happens after the
-            // inner loop, because changing playerItems while iterating it would throw.
+            // The ingredient comes from the first stack with enough, as CanCraft counted it.
+            // Removal happens after the inner loop, because changing playerItems while iterating it
+            // would throw.
             Item itemToRemove = null;
             foreach (var item in InventoryController.Instance.playerItems)
             {
-                if(ritem.itemType == item.resType)
+                if(ritem.itemType == item.resType && ritem.itemNum <= item.amount)
                 {
-                    // Every stack matching the ingredient type is reduced, not just one of them.
                     item.amount -= ritem.itemNum;
                     if(item.amount <= 0)
                     {
                         itemToRemove = item;
                     }
+                    break;
                 }
             }
 

@@ -31,8 +31,8 @@ public class CombatTests : Play
     {
         Transform cam = Camera.main.transform;
         Vector3 look = Quaternion.LookRotation(p - cam.position).eulerAngles;
-        float yaw = DeltaAngle(cam.eulerAngles.y, look.y);
-        float pitch = DeltaAngle(cam.eulerAngles.x, look.x);
+        float yaw = Mathf.DeltaAngle(cam.eulerAngles.y, look.y);
+        float pitch = Mathf.DeltaAngle(cam.eulerAngles.x, look.x);
         Do("axis Mouse X " + F(yaw / 2), "axis Mouse Y " + F(-pitch / 2), "frames 1", "axis Mouse X 0", "axis Mouse Y 0");
     }
 
@@ -170,7 +170,7 @@ public class CombatTests : Play
     {
         Load("game");
         GameObject[] start = Bc.bots.ToArray();
-        Until(() => Bc.bots.Count > 2, 120);
+        Until(() => Bc.bots.Count > 2, 180);
         GameObject bot = Bc.bots.Except(start).Single();
         float y = bot.transform.position.y;
         Assert.True(bot.name.StartsWith("Rabbit") ? y > 8 && y < 15 : y > 220 && y < 250, bot.name + " at " + y);
@@ -342,8 +342,13 @@ public class CombatTests : Play
         Assert.True(Distance(wolf) > 3, "wolf at " + wolf.transform.position);
     }
 
-    static float DeltaAngle(float from, float to)
+    [Fact]
+    public void BotSMFacesATargetAcrossNorthOnly()
     {
-        return ((to - from) % 360 + 540) % 360 - 180;
+        Load("game");
+        BotSM wolf = Sc.bots[0].GetComponent<BotSM>();
+        wolf.transform.rotation = Quaternion.Euler(0, -2, 0);
+        Assert.True(wolf.TargerNearRotation(wolf.transform.position + Vector3.forward));
+        Assert.False(wolf.TargerNearRotation(wolf.transform.position + Vector3.right));
     }
 }

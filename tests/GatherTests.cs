@@ -111,6 +111,7 @@ public class GatherTests : Play
         Res trunk = Find<Res>("Trunk");
         Do("click Inventory", "touch Cell 0 0.1", "press Fire1", "press Fire1");
         Assert.Equal(4, trunk.useCountToDestroy);
+        Assert.InRange(Pc.player.energy, 0.95f, 0.952f);
         for (int k = 0; k < 6; k++)
             Do("axis Horizontal " + (k % 2 == 0 ? 1 : -1), "press Shift", "wait 3.1");
         Do("axis Horizontal 0", "frames 2");

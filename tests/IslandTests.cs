@@ -190,6 +190,17 @@ public class IslandTests : Play
     }
 
     [Fact]
+    public void AnAnimalWithoutAnAnimatorHuntsItsTarget()
+    {
+        Island();
+        AnimalBase boar = new GameObject("Boar").AddComponent<AnimalBase>();
+        boar.target = player.transform;
+        Do("wait 0.5");
+        Assert.Null(boar.anim);
+        Assert.True(Vector3.Distance(player.transform.position, boar.agent.destination) < 0.1f);
+    }
+
+    [Fact]
     public void TheWolfFollowsThePlayerUntilItLosesItsTarget()
     {
         Island();

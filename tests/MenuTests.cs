@@ -149,7 +149,7 @@ public class MenuTests : Play
         Do("click Share", "click Privacy", "click Facebook", "click VK");
         Assert.Contains("[OpenURL] http://www.studio-one.example/\n", Output);
         Assert.Contains("[OpenURL] https://www.facebook.com/sharer/sharer.php?u=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.gamema.example\n", Output);
-        Assert.Contains("[OpenURL] com.gamema.example&title=Example&description=Survive on a wild island\n", Output);
+        Assert.Contains("[OpenURL] com.gamema.example&title=Example&description=Survive%20on%20a%20wild%20island\n", Output);
     }
 
     [Fact]

@@ -12,11 +12,15 @@ namespace Str_Island_Game
         }
 
         /// <summary>
-        /// Sets the blend value used while chasing; it is not reset on exit.
+        /// Sets the blend value used while chasing, when the animal has an animator; it is not reset
+        /// on exit.
         /// </summary>
         public void OnEnterState(IBehaviourState previouseState)
         {
-            _animal.anim.SetFloat("Speed", 0.5f);
+            if (_animal.anim != null)
+            {
+                _animal.anim.SetFloat("Speed", 0.5f);
+            }
         }
 
         public void OnExitState(){}

@@ -26,11 +26,14 @@ namespace Str_Island_Game {
 
 		/// <summary>
 		/// Interaction lookup runs at physics rate and needs a weapon, since reach comes from
-		/// weapon data.
+		/// weapon data; without one it is skipped.
 		/// </summary>
 		public void StateFixedUpdate()
 		{
-			SearchResource();
+			if (_player.weapon != null)
+			{
+				SearchResource();
+			}
 		}
 
 	    private float _minDistance = 1.5f;

@@ -23,6 +23,12 @@ namespace UnityEngine
             return value < 0f ? 0f : (value > 1f ? 1f : value);
         }
 
+        // The shortest signed turn from current to target, in -180..180 degrees.
+        public static float DeltaAngle(float current, float target)
+        {
+            return ((target - current) % 360f + 540f) % 360f - 180f;
+        }
+
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);

@@ -75,12 +75,12 @@ namespace VelneTix.Utilites
 			// Check for null for title and description
 			if(!string.IsNullOrEmpty(title))
 			{
-				url += "&title=" + title;
+				url += "&title=" + System.Uri.EscapeDataString(title);
 			}
 
 			if(!string.IsNullOrEmpty(description))
 			{
-				url += "&description=" + description;
+				url += "&description=" + System.Uri.EscapeDataString(description);
 			}
 
 			return url;
