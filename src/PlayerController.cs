@@ -180,7 +180,7 @@ public class PlayerController : MonoBehaviour
     private bool canJump = true;
     public Image btnJump;
 
-    private bool runСooldown;
+    private bool runCooldown;
     private bool canRun = true;
     public Image btnRun;
 
@@ -732,7 +732,7 @@ public class PlayerController : MonoBehaviour
 
     private void UpdateRunButton()
     {
-        if (!runСooldown)
+        if (!runCooldown)
         {
             if (player.energy < minEnergyToRun)
             {
@@ -885,7 +885,7 @@ public class PlayerController : MonoBehaviour
         btnRun.enabled = true;
         DisableRunButton();
         canRun = false;
-        runСooldown = true;
+        runCooldown = true;
         float t = 1;
         while (t > 0)
         {
@@ -893,7 +893,7 @@ public class PlayerController : MonoBehaviour
             yield return null;
             t -= Time.deltaTime / 3;
         }
-        runСooldown = false;
+        runCooldown = false;
         canRun = true;
         btnRun.enabled = false;
         btnRun.transform.parent.GetComponent<Image>().color = new Color(1, 1, 1, 1);
