@@ -46,7 +46,7 @@ namespace Str_Island_Game {
         {
             // The state check keeps a paused animal from re-entering PauseState each frame, which
             // would overwrite the state it returns to with PauseState itself.
-            if (Singleton<GameManager>.Instance.IsPaused && currentState != PauseState)
+            if (GameManager.Instance.IsPaused && currentState != PauseState)
             {
                 ChangeState(PauseState);
             }

@@ -53,7 +53,7 @@ namespace Str_Island_Game
         /// </summary>
         public void StateUpdate()
         {
-            if (!Singleton<GameManager>.Instance.IsPaused)
+            if (!GameManager.Instance.IsPaused)
             {
                 _animal.ChangeState(_previouseState);
             }

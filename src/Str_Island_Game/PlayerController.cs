@@ -74,7 +74,7 @@ namespace Str_Island_Game {
         /// </summary>
         void Update()
         {
-            if (Singleton<GameManager>.Instance.IsPaused && currentState != PauseState)
+            if (GameManager.Instance.IsPaused && currentState != PauseState)
             {
                 ChangeState(PauseState);
             }

@@ -47,7 +47,7 @@ namespace Str_Island_Game {
 		/// Unpausing returns to the state stored on entry.
 		/// </summary>
 		public void StateUpdate() {
-		    if (!Singleton<GameManager>.Instance.IsPaused)
+		    if (!GameManager.Instance.IsPaused)
 		    {
                 _player.ChangeState( _previouseState );
             }
