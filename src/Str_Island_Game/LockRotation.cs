@@ -115,7 +115,7 @@ namespace Str_Island_Game {
 
 		    Debug.Log(1123);
 
-	        float angleX = 2.0f * (180.0f/Mathf.PI) * Mathf.Atan (q.x);
+	        float angleX = 2.0f * Mathf.Rad2Deg * Mathf.Atan (q.x);
             		
 	        angleX = Mathf.Clamp (angleX, MinimumX, MaximumX);
 	        q.x = Mathf.Tan (0.5f * Mathf.Deg2Rad * angleX);
