@@ -99,7 +99,7 @@ public class Bot : MonoBehaviour
         GameObject newBar = (GameObject)Instantiate(healthBarPrefab);
         bar = newBar.GetComponent<BotHealthUI>();
         // The bar starts full at 1.0 and stays hidden until a hit shows it.
-        bar.UpdateHealthBar((float)health / maxHealth, healthPoint);
+        bar.UpdateHealthBar(health / maxHealth, healthPoint);
         bar.HideBar();
     }
 
@@ -186,7 +186,7 @@ public class Bot : MonoBehaviour
 
     private bool CanChangeState()
     {
-        return timer > delay ? true : false;
+        return timer > delay;
     }
 
     private void ChangeState()
@@ -311,12 +311,12 @@ public class Bot : MonoBehaviour
 
     private bool PlayerIsNear(float radius)
     {
-        return Vector3.Distance(transform.position, GameManager.Instance.playerController.transform.position) < radius ? true : false;
+        return Vector3.Distance(transform.position, GameManager.Instance.playerController.transform.position) < radius;
     }
 
     private bool CanAttackPlayer()
     {
-        return Vector3.Distance(transform.position, GameManager.Instance.playerController.gameObject.transform.position) < attackRadius ? true : false;
+        return Vector3.Distance(transform.position, GameManager.Instance.playerController.transform.position) < attackRadius;
     }
         
     private void DeleteBot()
@@ -338,7 +338,7 @@ public class Bot : MonoBehaviour
 
             health -= damage;
 
-            bar.UpdateHealthBar((float)health / maxHealth, healthPoint);
+            bar.UpdateHealthBar(health / maxHealth, healthPoint);
 
             //Если Health бота < 0 - запускается метод смерти
             if (health <= 0)

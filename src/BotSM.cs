@@ -190,16 +190,16 @@ public class BotSM : MonoBehaviour
 
     public bool TargerNearPosition(Vector3 pos)
     {
-        return Vector3.Distance(selfTransform.position, pos) < AttackDistance ? true : false;
+        return Vector3.Distance(selfTransform.position, pos) < AttackDistance;
     }
 
     public bool TargerNearRotation(Vector3 pos)
     {
         // Both yaw values are Euler angles in the 0..360 range; their shortest difference across 0 is
         // tested against 5 degrees.
-        float angleTo = Mathf.DeltaAngle(selfTransform.rotation.eulerAngles.y, (Quaternion.LookRotation(pos - selfTransform.position)).eulerAngles.y);
+        float angleTo = Mathf.DeltaAngle(selfTransform.rotation.eulerAngles.y, Quaternion.LookRotation(pos - selfTransform.position).eulerAngles.y);
 
-        return Mathf.Abs(angleTo) < 5.0f ? true : false;
+        return Mathf.Abs(angleTo) < 5.0f;
     }
 
     public void TakeDamage(float damage)

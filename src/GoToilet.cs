@@ -73,7 +73,7 @@ public class GoToilet : MonoBehaviour
         StopAllCoroutines();
         blinkImg.color = Color.white;
         toiletTime = time;
-        int i = UnityEngine.Random.Range(0, clips.Length);
+        int i = Random.Range(0, clips.Length);
         toiletAS.PlayOneShot(clips[i]);
     }
 }

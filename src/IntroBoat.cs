@@ -14,7 +14,7 @@ public class IntroBoat : MonoBehaviour {
 		if (turn) {
 			// Lerping toward plus or minus 23 flips direction after passing 22, giving pitch of
 			// roughly 11 degrees either way.
-			seed = Mathf.Lerp (seed, 23 * (dir), Time.deltaTime / 2);
+			seed = Mathf.Lerp (seed, 23 * dir, Time.deltaTime / 2);
 
 			if (Mathf.Abs (seed) > 22)
 				dir *= -1;

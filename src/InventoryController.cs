@@ -36,14 +36,11 @@ public class InventoryController : MonoBehaviour {
 				itemsGUI [i].transform.FindChild ("Num").GetComponent<Text> ().text = playerItems [i].amount.ToString();
 
 				InventoryCell cell = itemsGUI [i].GetComponent<InventoryCell> ();
-				int index = i;
-				GameObject go = itemsGUI [index].gameObject;
-				ResType rt = playerItems[index].resType;
 				// The cell keeps the list index, so UseItem relies on the list order not changing
 				// between this rebuild and the click.
 				cell.itemInventoryIndex = i;
 				cell.resType = playerItems[i].resType;
-				cell.cellGo = go;
+				cell.cellGo = itemsGUI [i].gameObject;
 			} else {
 				itemsGUI [i].transform.FindChild ("Image").gameObject.SetActive (false);
 				itemsGUI [i].transform.FindChild ("Text").gameObject.SetActive (false);

@@ -271,7 +271,6 @@ public class PlayerController : MonoBehaviour
     {
         weaponFillImg.fillAmount = 1.0f;
         curWeaponDelay = time;
-        WeaponObject wo = GetCurrentWeaponObject();
 
         canFire = false;
         fireCooldown = true;
@@ -1179,7 +1178,7 @@ public class PlayerController : MonoBehaviour
         // The sphere has the capsule's radius and is cast from the centre for half the height
         // minus the radius plus 0.1. It reaches 0.1 below the capsule's bottom, and triggers are
         // ignored.
-        if (Physics.SphereCast(transform.position, m_Capsule.radius * (1.0f), Vector3.down, out hitInfo,
+        if (Physics.SphereCast(transform.position, m_Capsule.radius, Vector3.down, out hitInfo,
                                (m_Capsule.height/2f) - m_Capsule.radius + 0.1f, Physics.AllLayers, QueryTriggerInteraction.Ignore))
         {
             return true;

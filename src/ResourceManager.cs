@@ -243,7 +243,7 @@ public class ResourceManager : MonoBehaviour
             if (isCanCraft)
             {
                 // The recipe is looked up again by index in the menu current when crafting starts.
-                btn_r2_craft.GetComponent<Button>().onClick.AddListener(() => { var i = id; ShowCraftProgress(i); }); 
+                btn_r2_craft.GetComponent<Button>().onClick.AddListener(() => { ShowCraftProgress(id); }); 
                 btn_r2_craft.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
             }
             else
@@ -278,7 +278,7 @@ public class ResourceManager : MonoBehaviour
 
             if (isCanCraft)
             {
-                btn_r3_craft.GetComponent<Button>().onClick.AddListener(() => { var i = id; ShowCraftProgress(i); });
+                btn_r3_craft.GetComponent<Button>().onClick.AddListener(() => { ShowCraftProgress(id); });
                 btn_r3_craft.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
             }
             else

@@ -30,7 +30,7 @@ public class Wind : MonoBehaviour {
 			if (rnd == 1) {
 
 				// A fade may start while the other still runs; both then write the volume.
-				if (snd.enabled == true) StartCoroutine ("SndOff");
+				if (snd.enabled) StartCoroutine ("SndOff");
 				else StartCoroutine ("SndOn");
 			}
 		}
