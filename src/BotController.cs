@@ -91,7 +91,7 @@ public class BotController : MonoBehaviour
                 i = 0;
 
                 //Y координату (высоту) приподнимаем чуть выше для того, чтоб избежать проваливания коллайдера в ландшавт
-                Vector3 po = hit.point + Vector3.up * 0.1f;
+                Vector3 spawnPoint = hit.point + Vector3.up * 0.1f;
                 //Вращение устанавливаем случайным по Y
                 Quaternion rotation = Quaternion.Euler(0.0f, Random.Range(0.0f, 360.0f), 0.0f);
                 //Случайный тип
@@ -103,29 +103,29 @@ public class BotController : MonoBehaviour
                 {
                     // Each type spawns only when the hit point lies in its own height band. Here
                     // the band is 220 to 250, and for rabbits it is 8 to 15.
-                    if (po.y > 220.0f && po.y < 250.0f) PutBot(BotType.BOAR, po, rotation);
+                    if (spawnPoint.y > 220.0f && spawnPoint.y < 250.0f) PutBot(BotType.BOAR, spawnPoint, rotation);
                 }
                 else if (typeRand < 0.2f)
                 {
-                    if (po.y > 220.0f && po.y < 250.0f) PutBot(BotType.BEAR, po, rotation);
+                    if (spawnPoint.y > 220.0f && spawnPoint.y < 250.0f) PutBot(BotType.BEAR, spawnPoint, rotation);
                 }
                 else if (typeRand < 0.4f)
                 {
-                    if (po.y > 220.0f && po.y < 250.0f) PutBot(BotType.LIONESS, po, rotation);
+                    if (spawnPoint.y > 220.0f && spawnPoint.y < 250.0f) PutBot(BotType.LIONESS, spawnPoint, rotation);
                 }
                 else if (typeRand < 0.6f)
                 {
-                    if (po.y > 220.0f && po.y < 250.0f) PutBot(BotType.GOAT, po, rotation);
+                    if (spawnPoint.y > 220.0f && spawnPoint.y < 250.0f) PutBot(BotType.GOAT, spawnPoint, rotation);
                 }
                 else if (typeRand < 0.8f)
                 {
-                    if (po.y > 220.0f && po.y < 250.0f) PutBot(BotType.LION, po, rotation);
+                    if (spawnPoint.y > 220.0f && spawnPoint.y < 250.0f) PutBot(BotType.LION, spawnPoint, rotation);
                 }
 
                 //и выше заданной высоты для rabbit
                 else if (typeRand < 1.0f)
                 {
-                    if (po.y > 8.0f && po.y < 15.0f) PutBot(BotType.RABBIT, po, rotation);
+                    if (spawnPoint.y > 8.0f && spawnPoint.y < 15.0f) PutBot(BotType.RABBIT, spawnPoint, rotation);
                 }
             }
         }

@@ -96,7 +96,7 @@ public class BotSMController : MonoBehaviour
                 i = 0;
 
                 //Y координату (высоту) приподнимаем чуть выше для того, чтоб избежать проваливания коллайдера в ландшавт
-                Vector3 po = hit.point + Vector3.up * 0.1f;
+                Vector3 spawnPoint = hit.point + Vector3.up * 0.1f;
 
                 //Вращение устанавливаем случайным по Y
                 Quaternion rotation = Quaternion.Euler(0.0f, Random.Range(0.0f, 360.0f), 0.0f);
@@ -105,9 +105,9 @@ public class BotSMController : MonoBehaviour
                 int index = Random.Range(0, botPrefabs.Length);
 
                 //Ставим только если Y координата в заданных пределах
-                if (po.y > 8.0f && po.y < 15.0f)
+                if (spawnPoint.y > 8.0f && spawnPoint.y < 15.0f)
                 {
-                    PutBot(index, po, rotation);
+                    PutBot(index, spawnPoint, rotation);
                 }
             }
         }

@@ -548,29 +548,29 @@ public class PlayerController : MonoBehaviour
 
     public void UpdateTxtGold()
     {
-        string d = string.Empty;
-        string s = player.gold.ToString();
+        string goldText = string.Empty;
+        string digits = player.gold.ToString();
         // Builds the gold text with a comma before every group of three digits from the right. For
         // example, 1234567 becomes 1,234,567. The i > 0 check stops a leading comma, so 123456
         // gives 123,456.
-        for (int i = s.Length - 1; i > -1; i--)
+        for (int i = digits.Length - 1; i > -1; i--)
         {
-            if ((s.Length - i) % 3 == 0 && i > 0)
+            if ((digits.Length - i) % 3 == 0 && i > 0)
             {
-                d = "," + s[i] + d;
+                goldText = "," + digits[i] + goldText;
             }
             else
             {
-                d = s[i] + d;
+                goldText = digits[i] + goldText;
             }
         }
         // The shake starts only when the text really changes and no shake is already running.
-        if (txtGold.text != d && !_txtGoldIsShaked)
+        if (txtGold.text != goldText && !_txtGoldIsShaked)
         {
             StartCoroutine("TxtGoldShake");
         }
 
-        txtGold.text = d;
+        txtGold.text = goldText;
 
         string xpText = txtXP.text;
         // The level comes from gold by integer division. For example, 1499 gold gives 2 and 1500
